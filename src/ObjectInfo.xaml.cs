@@ -54,8 +54,8 @@ namespace ZalmeLia {
 
       Device.BeginInvokeOnMainThread(() => {
         Time.Text = CTime.GetTime(m_Tracker.CurPos.Time).ToLocalTime().ToString();
-        Alt.Text = m_Tracker.CurPos.Alt.ToString() + " " + Resources.AppResources.M;
-        Speed.Text = m_Tracker.CurPos.Speed.ToString() + " " + Resources.AppResources.KmH;
+        Alt.Text = m_Tracker.CurPos.Alt.ToString() + " " + ZalmeLia.Resources.AppResources.M;
+        Speed.Text = m_Tracker.CurPos.Speed.ToString() + " " + ZalmeLia.Resources.AppResources.KmH;
         Lat.Text = m_Tracker.CurPos.Lat.ToString();
         Lng.Text = m_Tracker.CurPos.Lng.ToString();
 
@@ -65,7 +65,7 @@ namespace ZalmeLia {
         Online.Text = m_Tracker.CurPos.Online ? "Online" : "Offline";
         CTrend trend = m_Tracker.GetTrend("ENGINE");
         bool engine_state = trend != null && trend.Value.Value > 0;
-        Ignition.Text = engine_state ? Resources.AppResources.On : Resources.AppResources.Off;
+        Ignition.Text = engine_state ? ZalmeLia.Resources.AppResources.On : ZalmeLia.Resources.AppResources.Off;
         IgnitionIcon.SetSource(engine_state ? "key_on.png" : "key_off.png", engine_state.ToString());
 
         List<CTrend> trends = m_Tracker.GetTrends();
