@@ -1,0 +1,214 @@
+// Stand-in for the phone: starts the app and is its screen and finger in text.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using Mapsui.Forms;
+using Mapsui.Layers;
+using Mapsui.Projection;
+using Mapsui.UI;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+using ZalmeLia;
+
+namespace FormsHost
+{
+    public static class Phone
+    {
+        /// <summary>Held by whatever runs on the phone's main thread.</summary>
+        public static readonly object Gate = new object();
+        public static readonly MainThreadContext Context = new MainThreadContext();
+
+        static Page s_Shown;
+
+        /// <summary>Sets up the platform with its settings in paramFile and starts the app.</summary>
+        public static void Start(string paramFile)
+        {
+            Device.PlatformServices = new PlatformServices();
+            Device.SetIdiom(TargetIdiom.Phone);
+            DependencyService.RegisterSingleton<ISystemResourcesProvider>(new SystemResources());
+            DependencyService.RegisterSingleton<ISharedTools>(new SharedTools(paramFile));
+            Context.Send(_ => new App(), null);
+        }
+
+        static Page Top()
+        {
+            var page = Application.Current.MainPage;
+            return page is NavigationPage navigation ? navigation.CurrentPage : page;
+        }
+
+        /// <summary>The top page as text when it changed since it was last shown, else null.</summary>
+        public static string Changed()
+        {
+            lock (Gate)
+                return Top() == s_Shown ? null : Screen();
+        }
+
+        /// <summary>Carries out one command and gives the screen after it.</summary>
+        public static string Do(string command)
+        {
+            string screen = null;
+            Context.Send(_ =>
+            {
+                string[] words = command.Trim().Split(' ', 3);
+                try
+                {
+                    switch (words[0])
+                    {
+                        case "type":
+                            ((Entry)Find(words[1]).First()).Text = words.Length > 2 ? words[2] : "";
+                            break;
+                        case "pick":
+                            var element = Find(words[1]).First();
+                            if (element is DatePicker date)
+                                date.Date = DateTime.Parse(words[2], CultureInfo.InvariantCulture);
+                            else
+                                ((Picker)element).SelectedItem = words[2];
+                            break;
+                        case "tap":
+                            Tap(string.Join(" ", words.Skip(1)));
+                            break;
+                        case "tapmap":
+                            double lat = double.Parse(words[1], CultureInfo.InvariantCulture), lng = double.Parse(words[2], CultureInfo.InvariantCulture);
+                            Walk(Top()).OfType<MapView>().First().Map.OnInfo(new MapInfoEventArgs
+                            {
+                                NumTaps = 1,
+                                MapInfo = new MapInfo { WorldPosition = SphericalMercator.FromLonLat(lng, lat) }
+                            });
+                            break;
+                        case "back":
+                            Top().Navigation.PopAsync();
+                            break;
+                        case "show":
+                            break;
+                        default:
+                            throw new ArgumentException("unknown command " + words[0]);
+                    }
+                    screen = Screen();
+                }
+                catch (Exception e)
+                {
+                    screen = "error: " + e.Message + "\n" + Screen();
+                }
+            }, null);
+            return screen;
+        }
+
+        /// <summary>Taps the Nth match of WHAT#N: a toolbar item is activated, else the nearest view with a tap recognizer.</summary>
+        static void Tap(string what)
+        {
+            int n = 1, hash = what.LastIndexOf('#');
+            if (hash > 0 && int.TryParse(what.Substring(hash + 1), out n))
+                what = what.Substring(0, hash);
+            else
+                n = 1;
+            Element element = Find(what).ElementAt(n - 1);
+            if (element is ToolbarItem item)
+            {
+                ((IMenuItemController)item).Activate();
+                return;
+            }
+            for (; element != null; element = element.Parent)
+            {
+                var tap = (element as View)?.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault();
+                if (tap != null)
+                {
+                    tap.SendTapped((View)element);
+                    return;
+                }
+            }
+            throw new ArgumentException("nothing to tap at " + what);
+        }
+
+        /// <summary>The visible elements and toolbar items whose x:Name, text or image file is what.</summary>
+        static IEnumerable<Element> Find(string what)
+        {
+            var names = Names(Top());
+            var found = Top().ToolbarItems.Cast<Element>().Concat(Walk(Top())).Where(e =>
+                (names.TryGetValue(e, out string name) && name == what) || Text(e) == what || File(e) == what).ToList();
+            if (found.Count == 0)
+                throw new ArgumentException("no " + what + " on the screen");
+            return found;
+        }
+
+        static Dictionary<Element, string> Names(Page page)
+        {
+            var names = new Dictionary<Element, string>();
+            foreach (FieldInfo field in page.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public))
+                if (field.GetValue(page) is Element element && !names.ContainsKey(element))
+                    names[element] = field.Name;
+            return names;
+        }
+
+        static IEnumerable<Element> Walk(Element element)
+        {
+            foreach (Element child in element.LogicalChildren)
+            {
+                if (child is VisualElement visual && !visual.IsVisible)
+                    continue;
+                yield return child;
+                foreach (Element descendant in Walk(child))
+                    yield return descendant;
+            }
+        }
+
+        static string Text(Element e)
+        {
+            return e is Label label ? label.Text : e is ToolbarItem item ? item.Text : null;
+        }
+
+        static string File(Element e)
+        {
+            return ((e as Image)?.Source as FileImageSource)?.File ?? (e as ToolbarItem)?.IconImageSource?.ToString();
+        }
+
+        /// <summary>The top page as text; a page shown for the first time is told that it appears.</summary>
+        static string Screen()
+        {
+            Page top = Top();
+            if (top != s_Shown)
+            {
+                s_Shown?.SendDisappearing();
+                s_Shown = top;
+                top.SendAppearing();
+            }
+            var names = Names(top);
+            var text = new StringBuilder();
+            text.AppendLine("page " + top.GetType().Name + ": " + top.Title);
+            foreach (ToolbarItem item in top.ToolbarItems)
+                text.AppendLine("toolbar " + (item.Text ?? File(item)));
+            foreach (Element e in Walk(top))
+            {
+                names.TryGetValue(e, out string name);
+                switch (e)
+                {
+                    case Label label:
+                        text.AppendLine("label " + label.Text);
+                        break;
+                    case Entry entry:
+                        text.AppendLine("entry " + name + ": " + entry.Text);
+                        break;
+                    case Picker picker:
+                        text.AppendLine("picker " + name + ": " + picker.SelectedItem);
+                        break;
+                    case DatePicker date:
+                        text.AppendLine("date " + name + ": " + date.Date.ToString("yyyy-MM-dd"));
+                        break;
+                    case Image image:
+                        text.AppendLine("image " + (File(image) ?? "(stream)"));
+                        break;
+                    case MapView map:
+                        var viewport = map.Map.Viewport;
+                        text.AppendLine("map " + viewport.Extent);
+                        foreach (ILayer layer in map.Map.Layers)
+                            text.AppendLine("layer " + map.Map.Layers.IndexOf(layer) + " " + layer.Name + (layer is TileLayer tiles ? " (" + tiles.TileSource.Name + ")" : "") +
+                                ": " + layer.GetFeaturesInView(viewport.Extent, viewport.Resolution).Count());
+                        break;
+                }
+            }
+            return text.ToString();
+        }
+    }
+}
