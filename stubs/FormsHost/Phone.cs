@@ -6,6 +6,7 @@ using System.Linq;
 using System.Reflection;
 using System.Text;
 using Mapsui.Forms;
+using Mapsui.Geometries;
 using Mapsui.Layers;
 using Mapsui.Projection;
 using Mapsui.UI;
@@ -22,6 +23,7 @@ namespace FormsHost
         public static readonly MainThreadContext Context = new MainThreadContext();
 
         static Page s_Shown;
+        static readonly BoundingBox World = new BoundingBox(double.MinValue, double.MinValue, double.MaxValue, double.MaxValue);
 
         /// <summary>Sets up the platform with its settings in paramFile and starts the app.</summary>
         public static void Start(string paramFile)
@@ -58,10 +60,10 @@ namespace FormsHost
                     switch (words[0])
                     {
                         case "type":
-                            ((Entry)Find(words[1]).First()).Text = words.Length > 2 ? words[2] : "";
+                            Find(words[1]).OfType<Entry>().First().Text = words.Length > 2 ? words[2] : "";
                             break;
                         case "pick":
-                            var element = Find(words[1]).First();
+                            var element = Find(words[1]).First(e => e is Picker || e is DatePicker);
                             if (element is DatePicker date)
                                 date.Date = DateTime.Parse(words[2], CultureInfo.InvariantCulture);
                             else
@@ -161,7 +163,7 @@ namespace FormsHost
 
         static string File(Element e)
         {
-            return ((e as Image)?.Source as FileImageSource)?.File ?? (e as ToolbarItem)?.IconImageSource?.ToString();
+            return ((e is Image image ? image.Source : (e as ToolbarItem)?.IconImageSource) as FileImageSource)?.File;
         }
 
         /// <summary>The top page as text; a page shown for the first time is told that it appears.</summary>
@@ -191,7 +193,7 @@ namespace FormsHost
                         text.AppendLine("entry " + name + ": " + entry.Text);
                         break;
                     case Picker picker:
-                        text.AppendLine("picker " + name + ": " + picker.SelectedItem);
+                        text.AppendLine("picker " + name + ": " + picker.SelectedItem + " of " + string.Join(", ", picker.Items));
                         break;
                     case DatePicker date:
                         text.AppendLine("date " + name + ": " + date.Date.ToString("yyyy-MM-dd"));
@@ -204,7 +206,7 @@ namespace FormsHost
                         text.AppendLine("map " + viewport.Extent);
                         foreach (ILayer layer in map.Map.Layers)
                             text.AppendLine("layer " + map.Map.Layers.IndexOf(layer) + " " + layer.Name + (layer is TileLayer tiles ? " (" + tiles.TileSource.Name + ")" : "") +
-                                ": " + layer.GetFeaturesInView(viewport.Extent, viewport.Resolution).Count());
+                                ": " + layer.GetFeaturesInView(World, viewport.Resolution).Count());
                         break;
                 }
             }
