@@ -74,7 +74,7 @@ namespace ZalmeLia.Tests
             Assert.StartsWith("page MainPage", Phone.Do($"tapmap {car.Lat + 0.5} {car.Lng}"));
             Assert.StartsWith("page ObjectInfo: Car 2", Phone.Do($"tapmap {car.Lat} {car.Lng}"));
             Phone.Do("back");
-
+            Harness.WaitFor("page MainPage");
             var extent = Harness.Extent(Phone.Do("tap Center"));
             var position = SphericalMercator.FromLonLat(car.Lng, car.Lat);
             Assert.Equal(1600, extent.Width, 2.0);
@@ -89,15 +89,15 @@ namespace ZalmeLia.Tests
             Phone.Do("tap Menu");
             Assert.Contains("picker Map: Bing maps of Bing maps, Bing aerial, Yandex maps, Yandex sattelites, OSM, WMS", Phone.Do("tap Settings"));
             Phone.Do("pick Map OSM");
-            string screen = Phone.Do("tap ok.png");
-            Assert.StartsWith("page MainPage", screen);
-            Assert.Contains("layer 0 Base Layer (OSM): 0", screen);
+            Phone.Do("tap ok.png");
+            Harness.WaitFor("layer 0 Base Layer (OSM): 0");
             Assert.Contains("Map=OSM", File.ReadAllLines(file));
             Phone.Do("tap Menu");
             Assert.Contains("picker Map: OSM of", Phone.Do("tap Settings"));
 
             Phone.Do("pick Map WMS");
-            Assert.Contains("layer 0 Base Layer (Bing maps): 0", Phone.Do("tap ok.png"));
+            Phone.Do("tap ok.png");
+            Harness.WaitFor("layer 0 Base Layer (Bing maps): 0");
             Phone.Do("tap Menu");
             Assert.Contains("picker Map: Bing maps of", Phone.Do("tap Settings"));
         }

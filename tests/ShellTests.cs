@@ -13,10 +13,12 @@ namespace ZalmeLia.Tests
             {
                 Assert.StartsWith("page MenuPage: MENU", Phone.Do("tap Menu"));
                 Assert.StartsWith("page " + page, Phone.Do("tap " + row));
-                Assert.StartsWith("page MainPage", Phone.Do("back"));
+                Phone.Do("back");
+                Harness.WaitFor("page MainPage");
             }
             Phone.Do("tap Menu");
-            Assert.StartsWith("page MainPage", Phone.Do("tap Map"));
+            Phone.Do("tap Map");
+            Harness.WaitFor("page MainPage");
         }
 
         [Fact]

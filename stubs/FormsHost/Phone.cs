@@ -5,6 +5,7 @@ using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Text;
+using System.Threading.Tasks;
 using Mapsui.Forms;
 using Mapsui.Geometries;
 using Mapsui.Layers;
@@ -18,11 +19,10 @@ namespace FormsHost
 {
     public static class Phone
     {
-        /// <summary>Held by whatever runs on the phone's main thread.</summary>
-        public static readonly object Gate = new object();
-        public static readonly MainThreadContext Context = new MainThreadContext();
+        public static readonly MainThread Main = new MainThread();
 
         static Page s_Shown;
+        static NavigationPage s_Navigation;
         static readonly BoundingBox World = new BoundingBox(double.MinValue, double.MinValue, double.MaxValue, double.MaxValue);
 
         /// <summary>Sets up the platform with its settings in paramFile and starts the app.</summary>
@@ -32,70 +32,86 @@ namespace FormsHost
             Device.SetIdiom(TargetIdiom.Phone);
             DependencyService.RegisterSingleton<ISystemResourcesProvider>(new SystemResources());
             DependencyService.RegisterSingleton<ISharedTools>(new SharedTools(paramFile));
-            Context.Send(_ => new App(), null);
+            Main.Send(_ => new App(), null);
         }
 
         static Page Top()
         {
             var page = Application.Current.MainPage;
-            return page is NavigationPage navigation ? navigation.CurrentPage : page;
+            if (!(page is NavigationPage navigation))
+                return page;
+            if (navigation != s_Navigation)
+            {
+                // A page is popped a moment later, once its transition has played, as on a phone.
+                s_Navigation = navigation;
+                ((INavigationPageController)navigation).PopRequested += (sender, e) => e.Task = Task.Run(() => true);
+            }
+            return navigation.CurrentPage;
         }
 
         /// <summary>The top page as text when it changed since it was last shown, else null.</summary>
         public static string Changed()
         {
-            lock (Gate)
-                return Top() == s_Shown ? null : Screen();
+            string screen = null;
+            Main.Send(_ => screen = Top() == s_Shown ? null : Screen(), null);
+            return screen;
         }
 
-        /// <summary>Carries out one command and gives the screen after it.</summary>
+        /// <summary>
+        /// Carries out one command and gives the screen once the work that the command handed
+        /// to the main thread is done.
+        /// </summary>
         public static string Do(string command)
         {
-            string screen = null;
-            Context.Send(_ =>
+            string screen = "";
+            Main.Send(_ =>
             {
-                string[] words = command.Trim().Split(' ', 3);
                 try
                 {
-                    switch (words[0])
-                    {
-                        case "type":
-                            Find(words[1]).OfType<Entry>().First().Text = words.Length > 2 ? words[2] : "";
-                            break;
-                        case "pick":
-                            var element = Find(words[1]).First(e => e is Picker || e is DatePicker);
-                            if (element is DatePicker date)
-                                date.Date = DateTime.Parse(words[2], CultureInfo.InvariantCulture);
-                            else
-                                ((Picker)element).SelectedItem = words[2];
-                            break;
-                        case "tap":
-                            Tap(string.Join(" ", words.Skip(1)));
-                            break;
-                        case "tapmap":
-                            double lat = double.Parse(words[1], CultureInfo.InvariantCulture), lng = double.Parse(words[2], CultureInfo.InvariantCulture);
-                            Walk(Top()).OfType<MapView>().First().Map.OnInfo(new MapInfoEventArgs
-                            {
-                                NumTaps = 1,
-                                MapInfo = new MapInfo { WorldPosition = SphericalMercator.FromLonLat(lng, lat) }
-                            });
-                            break;
-                        case "back":
-                            Top().Navigation.PopAsync();
-                            break;
-                        case "show":
-                            break;
-                        default:
-                            throw new ArgumentException("unknown command " + words[0]);
-                    }
-                    screen = Screen();
+                    Execute(command.Trim().Split(' ', 3));
                 }
                 catch (Exception e)
                 {
-                    screen = "error: " + e.Message + "\n" + Screen();
+                    screen = "error: " + e.Message + "\n";
                 }
             }, null);
+            Main.Send(_ => screen += Screen(), null);
             return screen;
+        }
+
+        static void Execute(string[] words)
+        {
+            switch (words[0])
+            {
+                case "type":
+                    Find(words[1]).OfType<Entry>().First().Text = words.Length > 2 ? words[2] : "";
+                    break;
+                case "pick":
+                    var element = Find(words[1]).First(e => e is Picker || e is DatePicker);
+                    if (element is DatePicker date)
+                        date.Date = DateTime.Parse(words[2], CultureInfo.InvariantCulture);
+                    else
+                        ((Picker)element).SelectedItem = words[2];
+                    break;
+                case "tap":
+                    Tap(string.Join(" ", words.Skip(1)));
+                    break;
+                case "tapmap":
+                    double lat = double.Parse(words[1], CultureInfo.InvariantCulture), lng = double.Parse(words[2], CultureInfo.InvariantCulture);
+                    Walk(Top()).OfType<MapView>().First().Map.OnInfo(new MapInfoEventArgs
+                    {
+                        NumTaps = 1,
+                        MapInfo = new MapInfo { WorldPosition = SphericalMercator.FromLonLat(lng, lat) }
+                    });
+                    break;
+                case "back":
+                    Top().Navigation.PopAsync();
+                    break;
+                case "show":
+                    break;
+                default:
+                    throw new ArgumentException("unknown command " + words[0]);
+            }
         }
 
         /// <summary>Taps the Nth match of WHAT#N: a toolbar item is activated, else the nearest view with a tap recognizer.</summary>

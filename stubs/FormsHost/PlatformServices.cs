@@ -1,5 +1,6 @@
 // Stand-in for the phone: the Xamarin.Forms platform services, with no native screen behind them.
 using System;
+using System.Collections.Concurrent;
 using System.IO;
 using System.Reflection;
 using System.Security.Cryptography;
@@ -12,37 +13,60 @@ using Xamarin.Forms.Internals;
 namespace FormsHost
 {
     /// <summary>
-    /// The phone's main thread: whatever holds Phone.Gate. Work handed to it runs under that lock,
-    /// with this context current so that awaits come back to it.
+    /// The phone's main thread: it runs the work handed to it one piece after another, with this
+    /// context current so that awaits come back to it.
     /// </summary>
-    public class MainThreadContext : SynchronizationContext
+    public class MainThread : SynchronizationContext
     {
-        public override void Post(SendOrPostCallback d, object state)
+        readonly BlockingCollection<Action> m_Work = new BlockingCollection<Action>();
+        readonly Thread m_Thread;
+
+        public MainThread()
         {
-            ThreadPool.QueueUserWorkItem(_ => Send(d, state));
+            m_Thread = new Thread(() =>
+            {
+                SetSynchronizationContext(this);
+                foreach (Action work in m_Work.GetConsumingEnumerable())
+                    work();
+            }) { IsBackground = true };
+            m_Thread.Start();
         }
 
+        public bool IsCurrent => Thread.CurrentThread == m_Thread;
+
+        public override void Post(SendOrPostCallback d, object state)
+        {
+            m_Work.Add(() => d(state));
+        }
+
+        /// <summary>Runs d on the main thread and waits for it; its exception is thrown here.</summary>
         public override void Send(SendOrPostCallback d, object state)
         {
-            lock (Phone.Gate)
+            if (IsCurrent)
             {
-                var old = Current;
-                SetSynchronizationContext(this);
+                d(state);
+                return;
+            }
+            var done = new TaskCompletionSource<bool>();
+            m_Work.Add(() =>
+            {
                 try
                 {
                     d(state);
+                    done.SetResult(true);
                 }
-                finally
+                catch (Exception e)
                 {
-                    SetSynchronizationContext(old);
+                    done.SetException(e);
                 }
-            }
+            });
+            done.Task.GetAwaiter().GetResult();
         }
     }
 
     class PlatformServices : IPlatformServices
     {
-        public bool IsInvokeRequired => !Monitor.IsEntered(Phone.Gate);
+        public bool IsInvokeRequired => !Phone.Main.IsCurrent;
 
         public string RuntimePlatform => Device.Android;
 
@@ -50,7 +74,7 @@ namespace FormsHost
 
         public void BeginInvokeOnMainThread(Action action)
         {
-            Phone.Context.Send(_ => action(), null);
+            Phone.Main.Post(_ => action(), null);
         }
 
         public Assembly[] GetAssemblies()
