@@ -63,6 +63,16 @@ namespace ZalmeLia.Tests
             throw new XunitException("no " + text + " on\n" + screen);
         }
 
+        /// <summary>Waits for the map to centre on a tracker: a view 1600 m wide.</summary>
+        public static BoundingBox WaitForCentred()
+        {
+            var extent = Extent(Phone.Do("show"));
+            for (int i = 0; i < 30 && Math.Abs(extent.Width - 1600) > 2; i++, Thread.Sleep(100))
+                extent = Extent(Phone.Do("show"));
+            Assert.Equal(1600, extent.Width, 2.0);
+            return extent;
+        }
+
         /// <summary>The extent of the map on the screen.</summary>
         public static BoundingBox Extent(string screen)
         {

@@ -1,4 +1,3 @@
-using System.Threading;
 using FormsHost;
 using Mapsui.Projection;
 using Xunit;
@@ -33,10 +32,8 @@ namespace ZalmeLia.Tests
             Phone.Do("back");
             Harness.WaitFor("page TrackersPage");
             Phone.Do("tap map_orange.png#1");
-            var extent = Harness.Extent(Harness.WaitFor("layer 2 : 2"));
-            for (int i = 0; i < 30 && extent.Width != 1600; i++, Thread.Sleep(100))
-                extent = Harness.Extent(Phone.Do("show"));
-            Assert.Equal(1600, extent.Width, 2.0);
+            Harness.WaitFor("layer 2 : 2");
+            var extent = Harness.WaitForCentred();
             Assert.True(extent.Intersects(SphericalMercator.FromLonLat(truck.CurPos.Lng, truck.CurPos.Lat).GetBoundingBox()));
         }
 
@@ -91,17 +88,14 @@ namespace ZalmeLia.Tests
             Harness.WaitFor("page ObjectInfo");
             Phone.Do("tap menu_map.png");
             Harness.WaitFor("page MainPage");
-            var extent = Harness.Extent(Phone.Do("show"));
-            for (int i = 0; i < 30 && extent.Width != 1600; i++, Thread.Sleep(100))
-                extent = Harness.Extent(Phone.Do("show"));
-            Assert.Equal(1600, extent.Width, 2.0);
+            Harness.WaitForCentred();
         }
 
         [Fact]
-        public void AddressIsEmptyWhereTheServerKnowsNone()
+        public async System.Threading.Tasks.Task AddressIsEmptyWhereTheServerKnowsNone()
         {
             Harness.LogIn();
-            Assert.Equal("", CGeocoder.inst().XMLReverseGeocode(new CGPSPoint { Lat = 10, Lng = 10 }).Result);
+            Assert.Equal("", await CGeocoder.inst().XMLReverseGeocode(new CGPSPoint { Lat = 10, Lng = 10 }));
         }
     }
 }

@@ -70,10 +70,6 @@ namespace Mapsui.Geometries
             MaxY = maxY;
         }
 
-        public BoundingBox(Point min, Point max) : this(min.X, min.Y, max.X, max.Y)
-        {
-        }
-
         /// <summary>The box around the points; no points give an empty box at the origin.</summary>
         public BoundingBox(IEnumerable<Point> points)
         {

@@ -17,10 +17,10 @@ namespace Mapsui
 
         public event EventHandler<MapInfoEventArgs> Info;
 
+        /// <summary>Shows the whole box, centred.</summary>
         public void NavigateTo(BoundingBox box, ScaleMethod scaleMethod = ScaleMethod.Fit)
         {
-            double x = box.Width / Viewport.Width, y = box.Height / Viewport.Height;
-            Viewport.Resolution = scaleMethod == ScaleMethod.Fit ? Math.Max(x, y) : Math.Min(x, y);
+            Viewport.Resolution = Math.Max(box.Width / Viewport.Width, box.Height / Viewport.Height);
             Viewport.Center = box.Centroid;
         }
 
@@ -51,7 +51,7 @@ namespace Mapsui
 
 namespace Mapsui.Utilities
 {
-    public enum ScaleMethod { Fit, Fill }
+    public enum ScaleMethod { Fit }
 }
 
 namespace Mapsui.UI

@@ -47,8 +47,6 @@ namespace TrackingServer
             {
                 switch (method)
                 {
-                    case "GetServerInfo":
-                        return new XElement("server", new XAttribute("name", "Tracking server replacement"), new XAttribute("version", "1.0"));
                     case "GetProfile":
                         return new XElement("profile",
                             m_Data.Elements("tracker").Select(t => new XElement(t.Name, t.Attributes(), t.Elements("trend"))),
