@@ -143,8 +143,9 @@ namespace FormsHost
         /// <summary>The visible elements and toolbar items whose x:Name, text or image file is what.</summary>
         static IEnumerable<Element> Find(string what)
         {
-            var names = Names(Top());
-            var found = Top().ToolbarItems.Cast<Element>().Concat(Walk(Top())).Where(e =>
+            Page top = Top();
+            var names = Names(top);
+            var found = top.ToolbarItems.Cast<Element>().Concat(Walk(top)).Where(e =>
                 (names.TryGetValue(e, out string name) && name == what) || Text(e) == what || File(e) == what).ToList();
             if (found.Count == 0)
                 throw new ArgumentException("no " + what + " on the screen");

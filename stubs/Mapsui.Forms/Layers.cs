@@ -83,11 +83,10 @@ namespace Mapsui.Layers
         }
     }
 
-    /// <summary>Holds the features its provider gave at the last UpdateData.</summary>
+    /// <summary>Shows the features its provider gave at the last UpdateData.</summary>
     public class AnimatedPointLayer : Layer
     {
         readonly IProvider m_Provider;
-        List<IFeature> m_Features = new List<IFeature>();
 
         public AnimatedPointLayer(IProvider provider)
         {
@@ -96,12 +95,7 @@ namespace Mapsui.Layers
 
         public void UpdateData()
         {
-            m_Features = m_Provider.GetFeaturesInView(new BoundingBox(double.MinValue, double.MinValue, double.MaxValue, double.MaxValue), 1).ToList();
-        }
-
-        public override IEnumerable<IFeature> GetFeaturesInView(BoundingBox box, double resolution)
-        {
-            return m_Features.Where(f => box.Intersects(f.Geometry.GetBoundingBox())).ToList();
+            DataSource = new MemoryProvider(m_Provider.GetFeaturesInView(new BoundingBox(double.MinValue, double.MinValue, double.MaxValue, double.MaxValue), 1));
         }
     }
 }

@@ -55,9 +55,8 @@ namespace TrackingServer
                         return new XElement("positions", m_Data.Elements("tracker").Select(CurPos).Where(p => p != null));
                     case "GetHistory":
                         XElement tracker = m_Data.Elements("tracker").First(t => (string)t.Attribute("id") == query["tracker"]);
-                        double till = Math.Min(Number(query, "till"), DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 1);
                         return new XElement("history", new XAttribute("tracker", query["tracker"].ToString()),
-                            Points(tracker, Number(query, "from"), till).Select(p => Pos(tracker, p, null)));
+                            Points(tracker, Number(query, "from"), Number(query, "till")).Select(p => Pos(tracker, p, null)));
                     case "XMLReverseGeocode":
                         double lat = Number(query, "lat"), lng = Number(query, "lng");
                         XElement place = m_Data.Elements("place").Where(p => Distance(p, lat, lng) < 5000).OrderBy(p => Distance(p, lat, lng)).FirstOrDefault();
@@ -85,14 +84,15 @@ namespace TrackingServer
         /// <summary>The points recorded in [from, till), by time; the data's later points are not recorded yet.</summary>
         IEnumerable<XElement> Points(XElement tracker, double from, double till)
         {
-            return tracker.Elements("p").Where(p => Time(p) >= from && Time(p) < till).OrderBy(Time);
+            long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+            return tracker.Elements("p").Where(p => Time(p) >= from && Time(p) < till && Time(p) <= now).OrderBy(Time);
         }
 
         /// <summary>The tracker's latest point at or before now, online when under 10 minutes old.</summary>
         XElement CurPos(XElement tracker)
         {
             long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-            XElement point = Points(tracker, 0, now + 1).LastOrDefault();
+            XElement point = Points(tracker, 0, double.MaxValue).LastOrDefault();
             return point == null ? null : Pos(tracker, point, now - Time(point) < 600);
         }
 
