@@ -70,20 +70,25 @@ public class CTrack
         return GetStat(0, uint.MaxValue);
     }
 
-    /// <summary>The stat of the steps whose later point lies in [from, till).</summary>
+    /// <summary>
+    /// The stat of the parts of the steps that lie in [from, till): a step's time clipped at from
+    /// and till, a moving step's length in the same proportion; a step of no time counts whole
+    /// when its point lies in the range.
+    /// </summary>
     public CTrackStat GetStat(uint from, uint till)
     {
         var stat = new CTrackStat();
         for (int i = 1; i < m_Points.Count; i++)
         {
             CGPSPoint a = m_Points[i - 1], b = m_Points[i];
-            if (b.Time < from || b.Time >= till)
+            uint span = b.Time - a.Time, start = Math.Max(a.Time, from), end = Math.Min(b.Time, till);
+            if (span > 0 ? start >= end : b.Time < from || b.Time >= till)
                 continue;
-            int time = (int)(b.Time - a.Time);
+            int time = (int)(end - start);
             if (b.Speed > 0)
             {
                 stat.m_iMoveTime += time;
-                stat.m_fLength += Distance(a, b);
+                stat.m_fLength += span > 0 ? Distance(a, b) * time / span : Distance(a, b);
                 stat.m_MaxSpeed = Math.Max(stat.m_MaxSpeed, b.Speed);
             }
             else

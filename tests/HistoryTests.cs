@@ -104,9 +104,9 @@ namespace ZalmeLia.Tests
         }
 
         [Fact]
-        public void StatCountsTheStepsWhoseLaterPointLiesInTheRange()
+        public void StatSplitsTheStepsThatCrossTheRangesBoundary()
         {
-            // 0.01 degree of latitude is 1112 m; the step into 3600 crosses the day boundary at 3000.
+            // 0.01 degree of latitude is 1112 m; the day boundary at 300 splits the parked step 0-600, the one at 3000 the moving step 1200-3600.
             var track = new CTrack(new List<CGPSPoint> { Point(0, 55, 0), Point(600, 55, 0), Point(1200, 55.01, 50), Point(3600, 55.03, 30), Point(4200, 55.03, 0) });
             CTrackStat all = track.GetStat();
             Assert.Equal(3335.8, all.m_fLength, 0.1);
@@ -115,12 +115,15 @@ namespace ZalmeLia.Tests
             Assert.Equal(4.0, all.m_fAvgSpeed, 0.01);
             Assert.Equal(50, all.m_MaxSpeed);
 
-            CTrackStat before = track.GetStat(0, 3000), after = track.GetStat(3000, 6000);
-            Assert.Equal(new[] { 600, 600 }, new[] { before.m_iMoveTime, before.m_iParkTime });
-            Assert.Equal(new[] { 2400, 600 }, new[] { after.m_iMoveTime, after.m_iParkTime });
-            Assert.Equal(30, after.m_MaxSpeed);
+            CTrackStat first = track.GetStat(0, 300), second = track.GetStat(300, 3000), third = track.GetStat(3000, 6000);
+            Assert.Equal(new[] { 0, 300 }, new[] { first.m_iMoveTime, first.m_iParkTime });
+            Assert.Equal(new[] { 2400, 300 }, new[] { second.m_iMoveTime, second.m_iParkTime });
+            Assert.Equal(new[] { 600, 600 }, new[] { third.m_iMoveTime, third.m_iParkTime });
+            Assert.Equal(556.0, third.m_fLength, 0.1);
+            Assert.Equal(all.m_fLength, second.m_fLength + third.m_fLength, 6);
+            Assert.Equal(new[] { 50, 30 }, new[] { second.m_MaxSpeed, third.m_MaxSpeed });
+            Assert.Equal(0, track.GetStat(3600, 6000).m_MaxSpeed);
             Assert.Equal(0, track.GetStat(1200, 1200).m_iMoveTime);
-            Assert.Equal(0, track.GetStat(0, 1200).m_iMoveTime);
         }
     }
 }
