@@ -75,8 +75,8 @@ namespace ZalmeLia
         {
             base.OnAppearing();
             // An empty layer list means the page is appearing for the first time, so the timer is
-            // created only once and the initial view is "show all"; later appearances just rebuild
-            // the layers.
+            // created only once and the initial view is "show all"; later appearances rebuild the
+            // layers and start again the timer that OnDisappearing stopped.
             bool bInit = m_Map.Layers.Count == 0;
             // Layers are rebuilt on every appearance so the base tile source from LayerManager is
             // fetched again; zones are added before trackers so tracker points draw on top.
@@ -99,6 +99,8 @@ namespace ZalmeLia
                 m_Timer.Start(2000);
                 m_strInit = "showall";
             }
+            else
+                m_Timer.Start(2000);
 
             // A selection passed in through the shared "SelectedTracker" parameter overrides
             // "showall"; the parameter is reset to "0" so it is acted on only once.
@@ -202,6 +204,13 @@ namespace ZalmeLia
                         pos.Y + 800);
                     m_Map.NavigateTo(box);
                 }
+        }
+
+        // A page under another or left stops its timer, which would otherwise keep it alive.
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            m_Timer.Start(System.Threading.Timeout.Infinite);
         }
 
         private void OnTimer(object me)

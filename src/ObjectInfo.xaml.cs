@@ -47,12 +47,19 @@ namespace ZalmeLia {
     // ----------------------------------------------------------------------------
     protected override void OnAppearing() {
       base.OnAppearing();
+      m_Timer.Start(1000);
     } // end of OnAppearing()
+
+    // ----------------------------------------------------------------------------
+    protected override void OnDisappearing() {
+      base.OnDisappearing();
+      m_Timer.Start(Timeout.Infinite);
+    } // end of OnDisappearing()
 
     // ----------------------------------------------------------------------------
     void OnTimer(object me) {
 
-      Device.BeginInvokeOnMainThread(() => {
+      Device.BeginInvokeOnMainThread(async () => {
         Time.Text = CTime.GetTime(m_Tracker.CurPos.Time).ToLocalTime().ToString();
         Alt.Text = m_Tracker.CurPos.Alt.ToString() + " " + ZalmeLia.Resources.AppResources.M;
         Speed.Text = m_Tracker.CurPos.Speed.ToString() + " " + ZalmeLia.Resources.AppResources.KmH;
@@ -74,8 +81,7 @@ namespace ZalmeLia {
         }
         // address
         Task<string> task = CGeocoder.inst().XMLReverseGeocode(m_Tracker.CurPos);
-        task.Wait();
-        Address.Text = task.Result;
+        Address.Text = await task;
       });
     } // end of OnTimer()
 

@@ -93,6 +93,17 @@ namespace ZalmeLia
             m_Timer?.Dispose();
             m_Timer = null;
         }
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            m_Timer.Start(1000);
+        }
+        // A page under another or left stops its timer, which would otherwise keep it alive.
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            m_Timer.Start(Timeout.Infinite);
+        }
         private void AddRow(CTracker tracker)
         {
             var row = new RowInfo(tracker);

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -7,6 +8,7 @@ using System.Net.Sockets;
 using System.Threading;
 using FormsHost;
 using Mapsui.Geometries;
+using Xamarin.Forms;
 using Xunit;
 using Xunit.Sdk;
 
@@ -61,6 +63,23 @@ namespace ZalmeLia.Tests
                 if ((screen = Phone.Do("show")).Contains(text))
                     return screen;
             throw new XunitException("no " + text + " on\n" + screen);
+        }
+
+        /// <summary>Blanks the labels of a page and tells whether its timer filled one again within two seconds.</summary>
+        public static bool Refreshes(Page page)
+        {
+            var labels = new List<Label>();
+            Phone.Main.Send(_ => labels.AddRange(Labels(page)), null);
+            Phone.Main.Send(_ => labels.ForEach(label => label.Text = ""), null);
+            Thread.Sleep(2000);
+            bool refreshed = false;
+            Phone.Main.Send(_ => refreshed = labels.Any(label => label.Text != ""), null);
+            return refreshed;
+        }
+
+        static IEnumerable<Label> Labels(Element element)
+        {
+            return element.LogicalChildren.OfType<Label>().Concat(element.LogicalChildren.SelectMany(Labels));
         }
 
         /// <summary>Waits for the map to centre on a tracker: a view 1600 m wide.</summary>

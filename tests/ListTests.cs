@@ -1,5 +1,6 @@
 using FormsHost;
 using Mapsui.Projection;
+using Xamarin.Forms;
 using Xunit;
 
 namespace ZalmeLia.Tests
@@ -12,6 +13,7 @@ namespace ZalmeLia.Tests
             Harness.LogIn();
             Phone.Do("tap Menu");
             string screen = Phone.Do("tap Objects");
+            var page = ((NavigationPage)Application.Current.MainPage).CurrentPage;
             var truck = CProfile.inst().Trackers.GetTracker(1);
             Assert.Contains("label Truck 1\nlabel City deliveries\nimage online.png\nimage map_orange.png\nimage key_on.png\nlabel ON\n", screen);
             Assert.Contains("label Car 2\nlabel Office car\nimage offline.png\nimage map_orange.png\nimage key_off.png\nlabel OFF\n", screen);
@@ -24,6 +26,8 @@ namespace ZalmeLia.Tests
             Assert.StartsWith("page TrackersPage", Phone.Do("tap map_orange.png#1"));
             Phone.Do("back");
             Harness.WaitFor("layer 2 : 1");
+            // A page that was left no longer refreshes its rows.
+            Assert.False(Harness.Refreshes(page));
 
             Phone.Do("tap Menu");
             Phone.Do("tap Objects");
@@ -75,6 +79,7 @@ namespace ZalmeLia.Tests
             Phone.Do("tap Objects");
             Phone.Do("tap Car 2");
             string screen = Harness.WaitFor("label Lesnaya Street 5, Moscow");
+            var page = ((NavigationPage)Application.Current.MainPage).CurrentPage;
             var car = CProfile.inst().Trackers.GetTracker(2).CurPos;
             Assert.StartsWith("page ObjectInfo: Car 2", screen);
             Assert.Contains("label " + CTime.GetTime(car.Time).ToLocalTime() + "\nimage offline.png\nlabel Offline\n", screen);
@@ -86,9 +91,11 @@ namespace ZalmeLia.Tests
             Assert.StartsWith("page CalendarPage: Car 2", Phone.Do("tap calendar.png"));
             Phone.Do("back");
             Harness.WaitFor("page ObjectInfo");
+            Assert.True(Harness.Refreshes(page));
             Phone.Do("tap menu_map.png");
             Harness.WaitFor("page MainPage");
             Harness.WaitForCentred();
+            Assert.False(Harness.Refreshes(page));
         }
 
         [Fact]

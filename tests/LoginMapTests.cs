@@ -106,10 +106,15 @@ namespace ZalmeLia.Tests
         public void LogOutLeavesOnlyTheLoginPageAndForgetsThePassword()
         {
             string file = Harness.LogIn();
+            var trackers = (Mapsui.Layers.Layer)((NavigationPage)Application.Current.MainPage).CurrentPage.FindByName<MapView>("MapControl").Map.Layers[2];
             Phone.Do("tap Menu");
             Assert.StartsWith("page LoginPage", Phone.Do("tap Log Out"));
             Assert.Single(Application.Current.MainPage.Navigation.NavigationStack);
             Assert.Contains("Password=null23!423", File.ReadAllLines(file));
+            // The map that was left no longer refreshes its trackers.
+            Phone.Main.Send(_ => trackers.DataSource = null, null);
+            Thread.Sleep(2500);
+            Assert.Null(trackers.DataSource);
 
             Phone.Start(file);
             Thread.Sleep(1000);
