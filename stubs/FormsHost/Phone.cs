@@ -42,9 +42,15 @@ namespace FormsHost
                 return page;
             if (navigation != s_Navigation)
             {
-                // A page is popped a moment later, once its transition has played, as on a phone.
+                // A page is popped a moment later, once its transition has played, as on a phone:
+                // never before the main thread's current work is done.
                 s_Navigation = navigation;
-                ((INavigationPageController)navigation).PopRequested += (sender, e) => e.Task = Task.Run(() => true);
+                ((INavigationPageController)navigation).PopRequested += (sender, e) =>
+                {
+                    var played = new TaskCompletionSource<bool>();
+                    Main.Post(_ => played.SetResult(true), null);
+                    e.Task = played.Task;
+                };
             }
             return navigation.CurrentPage;
         }
