@@ -14,7 +14,7 @@ namespace ZalmeLia
         {
             InitializeComponent();
 
-            (ObjectIcon as ExtImage).SetSource(ImageSource.FromStream(() => new MemoryStream(tracker.GetIconBuffer().buffer)), tracker.GetIconBuffer().url);
+            ObjectIcon.SetSource(ImageSource.FromStream(() => new MemoryStream(tracker.GetIconBuffer().buffer)), tracker.GetIconBuffer().url);
             Name.Text = tracker.Name;
             Comment.Text = tracker.Comment;
 
@@ -23,8 +23,8 @@ namespace ZalmeLia
 
             CTrackStat stat = tracker.Track.GetStat();
             Distance.Text = (stat.m_fLength / 1000.0).ToString("0.00") + " " + AppResources.Km;
-            Driving.Text = new TimeSpan((long)stat.m_iMoveTime * TimeSpan.TicksPerSecond).ToString();
-            Parking.Text = new TimeSpan((long)stat.m_iParkTime * TimeSpan.TicksPerSecond).ToString();
+            Driving.Text = new TimeSpan(stat.m_iMoveTime * TimeSpan.TicksPerSecond).ToString();
+            Parking.Text = new TimeSpan(stat.m_iParkTime * TimeSpan.TicksPerSecond).ToString();
             AvgSpeed.Text = stat.m_fAvgSpeed.ToString("0.0") + " " + AppResources.KmH;
             MaxSpeed.Text = stat.m_MaxSpeed.ToString() + " " + AppResources.KmH;
         }

@@ -41,9 +41,9 @@ namespace ZalmeLia
             CenterOnSelected.Clicked += OnCenterOnSelectedClick;
 
             m_ZonesLayer = new AnimatedPointLayer(m_ZoneLayerProvider);
-            m_ZonesLayer.Style = (Mapsui.Styles.IStyle)null;
+            m_ZonesLayer.Style = null;
             m_TrackersLayer = new AnimatedPointLayer(m_TrackerLayerProvider);
-            m_TrackersLayer.Style = (Mapsui.Styles.IStyle)null;
+            m_TrackersLayer.Style = null;
             MapLoaded(null, null);
         }
 
