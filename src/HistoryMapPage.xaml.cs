@@ -160,15 +160,15 @@ namespace ZalmeLia
 
                     CParkInterval inter = (CParkInterval)tracker.Track.m_Intervals[i];
 
-                    var outFeture = new Feature();
+                    var feature = new Feature();
 
-                    outFeture.Geometry = SphericalMercator.FromLonLat(inter.GetPos().Lng, inter.GetPos().Lat);
-                    features.Add(outFeture);
-                    m_Geometries.Add(outFeture.Geometry);
+                    feature.Geometry = SphericalMercator.FromLonLat(inter.GetPos().Lng, inter.GetPos().Lat);
+                    features.Add(feature);
+                    m_Geometries.Add(feature.Geometry);
                 }
             }
 
-            var lineLayer = new Layer("parkings")
+            var parkingsLayer = new Layer("parkings")
             {
                 DataSource = new MemoryProvider(features),
 
@@ -181,7 +181,7 @@ namespace ZalmeLia
             };
 
 
-            return lineLayer;    
+            return parkingsLayer;    
         }
 
         private int GetBitmapIdForEmbeddedResource()
