@@ -80,8 +80,7 @@ namespace ZalmeLia {
           m_TrendItems[trends[i].ID].Text = trends[i].Value.Value.ToString() + " " + trends[i].Units;
         }
         // address
-        Task<string> task = CGeocoder.inst().XMLReverseGeocode(m_Tracker.CurPos);
-        Address.Text = await task;
+        Address.Text = await CGeocoder.inst().XMLReverseGeocode(m_Tracker.CurPos);
       });
     } // end of OnTimer()
 
